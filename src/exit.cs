@@ -14,6 +14,8 @@ public class exit : MonoBehaviour
     public string version = "0.0.14";
     private const string RegistryPath = @"HKEY_CURRENT_USER\SOFTWARE\DalvaVex\DankaguPL_Like";
     public GameObject MenuPanel;
+    public string releaseUrl = "https://dalvavex.example/dankagPLlike/release.json";
+    public string latestVersionUrl = "https://dalvavex.example/dankagPLlike/Downloads/?latest_version";
 
     # region load setting
     string LoadFromRegistry(string key)
@@ -47,7 +49,7 @@ public class exit : MonoBehaviour
 
     async void CheckReleaseStatus()
     {
-        string url = "https://dalvavex.example/dankagPLlike/release.json";
+        string url = releaseUrl;
 
         using (HttpClient client = new HttpClient())
         {
@@ -79,7 +81,7 @@ public class exit : MonoBehaviour
 
     private async Task<string> CheckNewRelease()
     {
-        string url = "https://dalvavex.example/dankagPLlike/Downloads/?latest_version";
+        string url = latestVersionUrl;
 
         using (HttpClient client = new HttpClient())
         {
