@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 
@@ -51,6 +52,31 @@ public class Note_generator : MonoBehaviour
         if (File.Exists(filePath))
         {
             Parse(filePath, selectedDifficulty); // ここで選択された難易度を渡す
+
+            // 1小節4拍、行で均等に分け、行のi文字目が'0'以外ならレーンiのノーツ
+            var lanes = new[] { KeyCode.S, KeyCode.D, KeyCode.F, KeyCode.J, KeyCode.K, KeyCode.L, KeyCode.KeypadEnter };
+            var parent = GameObject.Find("Notes").transform;
+            for (int m = 0; m < Notes.Count; m++)
+            {
+                var rows = Notes[m].Split('\n').Select(r => r.Trim()).Where(r => r != "").ToList();
+                for (int r = 0; r < rows.Count; r++)
+                {
+                    float beat = m * 4 + 4f * r / rows.Count;
+                    float seconds = -float.Parse(Offset ?? "0");
+                    for (int b = 0; b < BpmsTime.Count && BpmsTime[b] < beat; b++)
+                    {
+                        float end = b + 1 < BpmsTime.Count ? Math.Min(beat, BpmsTime[b + 1]) : beat;
+                        seconds += (end - BpmsTime[b]) * 60 / BpmsBpm[b];
+                    }
+                    for (int lane = 0; lane < rows[r].Length; lane++)
+                    {
+                        if (rows[r][lane] == '0') continue;
+                        var note = new GameObject("judge");
+                        note.transform.parent = parent;
+                        note.AddComponent<judge>().Initialize((int)Math.Round(seconds * 1000), lanes[lane]);
+                    }
+                }
+            }
         }
         else
         {
@@ -154,7 +180,7 @@ public class Note_generator : MonoBehaviour
     private List<string> ExtractNotes(string content, string difficulty)
     {
         string pattern = "#NOTES:\\s+dankaglike:\\s+" + difficulty + ":(.+?);";
-        var match = Regex.Match(content, pattern);
+        var match = Regex.Match(content, pattern, RegexOptions.Singleline);
         if (!match.Success)
         {
             return new List<string>();

@@ -96,6 +96,7 @@ public class exit : MonoBehaviour
         string gamefile_path = System.IO.Path.GetDirectoryName(Application.dataPath) + "/" + Application.productName + ".exe";
 
         SaveToRegistry("GamePath", gamefile_path);
+        SaveToRegistry("Version", version);
 
         CheckReleaseStatus();
 
