@@ -50,8 +50,9 @@ public abstract class Game
                 var context = listener.GetContext();
                 string body;
                 lock (Files) Files.TryGetValue(context.Request.Url.AbsolutePath, out body);
+                var bytes = Encoding.UTF8.GetBytes(body ?? "");
                 if (body == null) context.Response.StatusCode = 404;
-                else context.Response.OutputStream.Write(Encoding.UTF8.GetBytes(body), 0, Encoding.UTF8.GetByteCount(body));
+                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
                 context.Response.Close();
             }
         }) { IsBackground = true }.Start();

@@ -132,6 +132,7 @@ public class PlayTests : Game
     public void MissLineDeactivatesWhatHitsIt()
     {
         Chart((5000, 0));
+        Assert.Single(Judges());
         Run("touch miss judge", "wait 1");
         Assert.Empty(Judges());
     }
