@@ -14,8 +14,9 @@ public static class Scenes
     public static string Server => Environment.GetEnvironmentVariable("DANKAG_SERVER") ?? "http://127.0.0.1:8000";
 
     // Where the chart is downloaded, parsed and read again: a folder beside the game.
-    public static string ChartPath => Path.Combine(Path.GetDirectoryName(Application.dataPath), "temp", "danmaku.dl");
-    public static string JsonPath => Path.Combine(Path.GetDirectoryName(Application.dataPath), "temp", "result.json");
+    static string Temp => Path.Combine(Path.GetDirectoryName(Application.dataPath), "temp");
+    public static string ChartPath => Path.Combine(Temp, "danmaku.dl");
+    public static string JsonPath => Path.Combine(Temp, "result.json");
 
     public static void Register()
     {

@@ -61,8 +61,8 @@ namespace UnityEngine
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
         // Active objects only, as in Unity.
-        public static GameObject Find(string name) => Engine.Objects.FirstOrDefault(o => o.Alive && o.name == name);
-        public static GameObject FindWithTag(string tag) => Engine.Objects.FirstOrDefault(o => o.Alive && o.tag == tag);
+        public static GameObject Find(string name) => Engine.ActiveObjects.FirstOrDefault(o => o.name == name);
+        public static GameObject FindWithTag(string tag) => Engine.ActiveObjects.FirstOrDefault(o => o.tag == tag);
     }
 
     // A child keeps its offset from its parent, so it moves with it.
