@@ -25,6 +25,7 @@ public static class Player
     public static void Start()
     {
         Quitting = false;
+        Engine.Restart();
         Scenes.Register();
         SceneManager.LoadScene("mainmenu");
     }

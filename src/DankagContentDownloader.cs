@@ -16,7 +16,8 @@ public class DankagContentDownloader : MonoBehaviour
     void Start()
     {
         // ダウンロードを実行
-        DownloadFile(webUrl, localPath);
+        if (!DownloadFile(webUrl, localPath))
+            return;
 
         // JSONデータを作成
         var jsonData = Analysis(localPath);
@@ -34,7 +35,7 @@ public class DankagContentDownloader : MonoBehaviour
         Debug.Log($"JSON result saved to {jsonOutputPath}");
     }
 
-    private static void DownloadFile(string url, string destinationPath)
+    private static bool DownloadFile(string url, string destinationPath)
     {
         try
         {
@@ -50,11 +51,13 @@ public class DankagContentDownloader : MonoBehaviour
                 client.DownloadFile(url, destinationPath);
 
                 Debug.Log($"File downloaded successfully to {destinationPath}");
+                return true;
             }
         }
         catch (System.Exception ex)
         {
             Debug.LogError($"Error downloading file: {ex.Message}");
+            return false;
         }
     }
 

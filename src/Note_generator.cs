@@ -109,7 +109,7 @@ public class Note_generator : MonoBehaviour
         Illust = ExtractSingle(content, @"#ILLUST:(.+?);\s");
 
         // Parse multiple values
-        Difficulties.AddRange(ExtractMultiple(content, @"#DIFFICULTIES:(.+?);\s")[0].Split(','));
+        Difficulties.AddRange(ExtractSingle(content, @"#DIFFICULTIES:(.+?);\s")?.Split(',') ?? new string[0]);
         SampleStart = ExtractSingle(content, @"#SAMPLESTART:(.+?);\s");
         SampleLength = ExtractSingle(content, @"#SAMPLELENGTH:(.+?);\s");
         Offset = ExtractSingle(content, @"#OFFSET:(.+?);\s");

@@ -55,7 +55,7 @@ public class judge : MonoBehaviour
         Note_ms = GameObject.Find("Notes").GetComponent<Note_ms>();
     }
 
-    private void FixedUpdate()
+    private void Update()
     {
 
         int judgep = 30;
@@ -106,7 +106,7 @@ public class judge : MonoBehaviour
 
                 gameObject.SetActive(false);
             }
-            else if (ms < 0 && ms >= -judgef)
+            else if (ms > 0 && ms <= judgef)
             {
                 Debug.Log("Fast");
 
@@ -116,7 +116,7 @@ public class judge : MonoBehaviour
                 gameObject.SetActive(false);
 
             }
-            else if (ms > 0  && ms <= judgef)
+            else if (ms < 0  && ms >= -judgef)
             {
                 Debug.Log("Slow");
 
@@ -134,7 +134,7 @@ public class judge : MonoBehaviour
 
                 gameObject.SetActive(false);
             }
-            else if (ms >= judgem + 1 && judge_ms <= Note_ms.ms)
+            else if (ms <= -(judgem + 1) && judge_ms <= Note_ms.ms)
             {
                 Debug.Log("Miss");
 

@@ -87,6 +87,7 @@ public class MenuTests : Game
         File.Delete(Scenes.ChartPath);
         var log = Run("wait 1", $"type \"InputField (TMP)\" {Server}/none.dl", "click Menu startGame", "wait 1", "click search onClick", "wait 1");
         Assert.Contains("Error: Error downloading file", log);
+        Assert.DoesNotContain("FileNotFoundException", log);
         Assert.Contains("Error: File not found: " + Scenes.ChartPath, log);
         Assert.NotNull(GameObject.Find("Notes"));
     }

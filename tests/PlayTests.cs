@@ -73,18 +73,20 @@ public class PlayTests : Game
     [Fact]
     public void KeysNearANoteRateItAndOverdueNotesMiss()
     {
-        // The keys are down in both fixed steps of frame 50, at 990 and 1000 ms: each lane's note but
-        // the last lies at a window's edge from 990 ms, and the last is 160 ms early at 1000 ms.
-        Chart((1020, 0), (1050, 1), (1090, 2), (870, 3), (1110, 4), (1140, 5), (1160, 6));
+        // The keys are down in frame 50, judged at 1000 ms: each lane's note but the last lies at a
+        // window's edge from it (J's 120 ms late, K's 120 ms early), and the last is 160 ms early.
+        Chart((1030, 0), (1060, 1), (1100, 2), (880, 3), (1120, 4), (1150, 5), (1160, 6));
         Assert.Equal(new[] { 0f, -3, -2, -1, 1, 2, 3 }, Judges().Select(j => j.transform.position.x));
         Run("wait 48");
         var log = Run("press S", "press D", "press F", "press J", "press K", "press L", "press KeypadEnter", "wait 1");
-        Assert.Equal(new[] { "Fast", "Perfect!!!", "Brilliant!!", "Great!", "Slow", "Bad", "1秒" }, log.Trim().Split('\n'));
-        Assert.Equal("Bad", Shown("Bad"));
+        Assert.Equal(new[] { "1秒", "Slow", "Perfect!!!", "Brilliant!!", "Great!", "Fast", "Bad" }, log.Trim().Split('\n'));
         Assert.Equal(KeyCode.KeypadEnter, Judges().Single().judgekey);
-        log = Run("release S", "release D", "release F", "release J", "release K", "release L", "release KeypadEnter", "wait 22");
+        log = Run("release S", "release D", "release F", "release J", "release K", "release L", "release KeypadEnter", "wait 1");
+        Assert.Equal("Bad", Shown("Bad"));
+        log += Run("wait 21");
         Assert.DoesNotContain("Miss", log);
         Assert.Equal("Miss", Run("wait 1").Trim());
+        Run("wait 1");
         Assert.Equal("Miss", Shown("Bad", "Miss"));
         Assert.Empty(Judges());
     }
@@ -124,7 +126,7 @@ public class PlayTests : Game
     {
         Chart((5000, 0));
         Assert.Equal("", Run("touch bad judge", "wait 1"));
-        Assert.Equal("bad", Run("press F", "wait 1").Trim());
+        Assert.Equal("bad", Run("press F", "wait 2").Trim());
         Assert.Null(GameObject.Find("bad"));
     }
 
