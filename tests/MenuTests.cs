@@ -139,7 +139,8 @@ public class MenuTests : Game
         };
         using (var example = Process.Start(start))
         {
-            example.StandardInput.Write("wait 1\nshow\n");
+            // The menu waits for the server's answer: Mono may hang for 40 s ending with a request open.
+            example.StandardInput.Write("wait 25\nshow\n");
             example.StandardInput.Close();
             return example.StandardOutput.ReadToEnd();
         }
