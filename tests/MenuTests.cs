@@ -19,7 +19,9 @@ public class MenuTests : Game
     {
         Registry.CurrentUser.DeleteSubKeyTree(@"SOFTWARE\DalvaVex\DankaguPL_Like", false);
         Until(_ => Text("Version").Contains("ゲームの状態"));
-        Assert.Equal("Version: 0.0.14\nゲームの状態: 公開中\n", Text("Version"));
+        // The answer may come before Start's own line, when the request completes at once.
+        Assert.Contains("Version: 0.0.14\n", Text("Version"));
+        Assert.Equal("ゲームの状態: 公開中\n", Text("Version").Replace("Version: 0.0.14\n", ""));
         Assert.Equal("0.0.14", Registry.GetValue(Key, "Version", null));
         Assert.EndsWith("/DankagPLlike.exe", (string)Registry.GetValue(Key, "GamePath", null));
     }
@@ -29,7 +31,8 @@ public class MenuTests : Game
     {
         Files["/dankagPLlike/release.json"] = "{\"Stop_release\": true, \"reason\": \"メンテナンス\"}";
         Until(_ => Text("Version").Contains("理由"));
-        Assert.Equal("Version: 0.0.14\nゲームの公開が停止されています \n理由:メンテナンス\n", Text("Version"));
+        Assert.Contains("Version: 0.0.14\n", Text("Version"));
+        Assert.Equal("ゲームの公開が停止されています \n理由:メンテナンス\n", Text("Version").Replace("Version: 0.0.14\n", ""));
     }
 
     [Fact]
