@@ -56,13 +56,14 @@ public class Note_generator : MonoBehaviour
             // 1小節4拍、行で均等に分け、行のi文字目が'0'以外ならレーンiのノーツ
             var lanes = new[] { KeyCode.S, KeyCode.D, KeyCode.F, KeyCode.J, KeyCode.K, KeyCode.L, KeyCode.KeypadEnter };
             var parent = GameObject.Find("Notes").transform;
+            float offset = -float.Parse(Offset ?? "0");
             for (int m = 0; m < Notes.Count; m++)
             {
                 var rows = Notes[m].Split('\n').Select(r => r.Trim()).Where(r => r != "").ToList();
                 for (int r = 0; r < rows.Count; r++)
                 {
                     float beat = m * 4 + 4f * r / rows.Count;
-                    float seconds = -float.Parse(Offset ?? "0");
+                    float seconds = offset;
                     for (int b = 0; b < BpmsTime.Count && BpmsTime[b] < beat; b++)
                     {
                         float end = b + 1 < BpmsTime.Count ? Math.Min(beat, BpmsTime[b + 1]) : beat;
