@@ -49,11 +49,9 @@ public class exit : MonoBehaviour
 
     async void CheckReleaseStatus()
     {
-        string url = releaseUrl;
-
         using (HttpClient client = new HttpClient())
         {
-            string json = await client.GetStringAsync(url);
+            string json = await client.GetStringAsync(releaseUrl);
             ReleaseInfo release = JsonSerializer.Deserialize<ReleaseInfo>(json);
 
             if (release.Stop_release)
@@ -81,12 +79,9 @@ public class exit : MonoBehaviour
 
     private async Task<string> CheckNewRelease()
     {
-        string url = latestVersionUrl;
-
         using (HttpClient client = new HttpClient())
         {
-            string json = await client.GetStringAsync(url);
-            return json;
+            return await client.GetStringAsync(latestVersionUrl);
         }
     }
 
