@@ -29,8 +29,8 @@ public class DragAndDrop : MonoBehaviour
 
             if (args[1] == "debug")
             {
-                var exit = GameObject.Find("Version").GetComponent<TMPro.TextMeshProUGUI>();
-                exit.text = exit.text + "Debug Mode\n";
+                var label = GameObject.Find("Version").GetComponent<TMPro.TextMeshProUGUI>();
+                label.text = label.text + "Debug Mode\n";
             }
         }
         else
